@@ -4,6 +4,7 @@ using MigraDoc.Rendering;
 using System.Diagnostics;
 using MigraDoc.DocumentObjectModel;
 using MigraDoc.DocumentObjectModel.Tables;
+using PdfSharp;
 using PdfSharp.Pdf;
 
 using PdfSharp.Drawing;
@@ -930,7 +931,7 @@ namespace ReportGen
                 XGraphics gfx = PdfSharp.Drawing.XGraphics.FromPdfPage(newpage);
 
                 // Add a header
-                XFont xfont = new XFont(ReportFont, 16, XFontStyle.Regular);
+                XFont xfont = new XFont(ReportFont, 16, XFontStyleEx.Regular);
                 gfx.DrawString("A-Scan Graphs for Record '" + Name + "'", xfont, XBrushes.Blue,
                     new XRect(20, 30, newpage.Width - 200, 0), XStringFormats.Default);
 
@@ -969,7 +970,7 @@ namespace ReportGen
                 XGraphics gfx = PdfSharp.Drawing.XGraphics.FromPdfPage(newpage);
 
                 // Add a header
-                XFont xfont = new XFont(ReportFont, 16, XFontStyle.Regular);
+                XFont xfont = new XFont(ReportFont, 16, XFontStyleEx.Regular);
                 gfx.DrawString("B-Scan Graphs", xfont, XBrushes.Blue,
                     new XRect(20, 30, newpage.Width - 200, 0), XStringFormats.Default);
 
@@ -1116,7 +1117,7 @@ namespace ReportGen
                 // Create the renderer if no graph section has created it
                 if (pdfRenderer == null)
                 {
-                    pdfRenderer = new PdfDocumentRenderer(unicode, embedding);
+                    pdfRenderer = new PdfDocumentRenderer();
                     pdfRenderer.Document = reportDocument;
 
                 }
@@ -1333,7 +1334,7 @@ namespace ReportGen
                 // Graphs always go on the last page, which is the page opened by the group call or
                 // by overflow.
                 XGraphics gfx = XGraphics.FromPdfPage(pdfDocument.Pages[pdfDocument.PageCount - 1]);
-                XFont xfont = new XFont(ReportFont, 8, XFontStyle.Regular);
+                XFont xfont = new XFont(ReportFont, 8, XFontStyleEx.Regular);
 
                 // Once a page holds 12 graphs, the next graph starts a fresh landscape page and
                 // the slot count goes back to zero.
@@ -1386,10 +1387,10 @@ namespace ReportGen
                 double xscale = (double)AScanWidth/(double) XRange;
                 brush = XBrushes.Black;
 
-                System.Drawing.Point[] EchoMarkerPoints = new System.Drawing.Point[3];
-                EchoMarkerPoints[0] = new System.Drawing.Point();
-                EchoMarkerPoints[1] = new System.Drawing.Point();
-                EchoMarkerPoints[2] = new System.Drawing.Point();
+                XPoint[] EchoMarkerPoints = new XPoint[3];
+                EchoMarkerPoints[0] = new XPoint();
+                EchoMarkerPoints[1] = new XPoint();
+                EchoMarkerPoints[2] = new XPoint();
 
                 foreach (double echoPoint in EchoPoints)
                 {
@@ -1412,7 +1413,7 @@ namespace ReportGen
                 }
 
                 // Draw time axis text
-                XFont AxisTextfont = new XFont(ReportFont, 6, XFontStyle.Regular);
+                XFont AxisTextfont = new XFont(ReportFont, 6, XFontStyleEx.Regular);
                 brush = XBrushes.Black;
 
                 // Six labels mark the five major divisions, stepping 33 points apart, which is 165
@@ -1593,7 +1594,7 @@ namespace ReportGen
 
                 }
 
-                XFont AxisTextfont = new XFont(ReportFont, 6, XFontStyle.Regular);
+                XFont AxisTextfont = new XFont(ReportFont, 6, XFontStyleEx.Regular);
                 brush = XBrushes.Black;
 
                 for (i = 0; i <= BScanNumXMajorDivs; i++)
@@ -1636,7 +1637,7 @@ namespace ReportGen
 
                 // Draw time axis title
                 string strTextValue = "Time (s)";
-                AxisTextfont = new XFont(ReportFont, BScanAxisTextSize, XFontStyle.Regular);
+                AxisTextfont = new XFont(ReportFont, BScanAxisTextSize, XFontStyleEx.Regular);
                 size = gfx.MeasureString(strTextValue, AxisTextfont);
                 point = new XPoint(BScanWidth / 10 / 2 - size.Width / 2, BScanHeight + size.Height);
                 gfx.DrawString(strTextValue, AxisTextfont, XBrushes.Navy, point, XStringFormats.TopLeft);
@@ -1645,7 +1646,7 @@ namespace ReportGen
                 if (XRangeDistance > 0)
                 {
                     strTextValue = "Distance";
-                    AxisTextfont = new XFont(ReportFont, BScanAxisTextSize, XFontStyle.Regular);
+                    AxisTextfont = new XFont(ReportFont, BScanAxisTextSize, XFontStyleEx.Regular);
                     size = gfx.MeasureString(strTextValue, AxisTextfont);
                     point = new XPoint(BScanWidth / 10 / 2 - size.Width / 2, 0 - 2*size.Height);
                     gfx.DrawString(strTextValue, AxisTextfont, XBrushes.Navy, point, XStringFormats.TopLeft);
@@ -1654,7 +1655,7 @@ namespace ReportGen
 
 
                 // Draw BScan Name
-                XFont NameAxisTextfont = new XFont(ReportFont, BScanNameFontSize, XFontStyle.Regular);
+                XFont NameAxisTextfont = new XFont(ReportFont, BScanNameFontSize, XFontStyleEx.Regular);
                 // Places the name above the plot, clear of the distance labels and title.
                 point = new XPoint(0, 0-(NameAxisTextfont.Height + 2*AxisTextfont.Height));
                 gfx.DrawString(BScanName, NameAxisTextfont, XBrushes.Navy, point, XStringFormats.TopLeft);
@@ -1723,7 +1724,7 @@ namespace ReportGen
                     rct_outerBorder.Y + rct_outerBorder.Height + AScanYGridExtendBelow
                 );
 
-            XFont xfont = new XFont(ReportFont, 12, XFontStyle.Regular);
+            XFont xfont = new XFont(ReportFont, 12, XFontStyleEx.Regular);
             gfx.DrawString(title, xfont, XBrushes.Navy, rct_outerBorder, XStringFormats.TopLeft);
 
             // The saved state is restored by RestoreGraphics; after the translate, the origin is

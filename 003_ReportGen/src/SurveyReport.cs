@@ -473,7 +473,7 @@ namespace ReportGen
                 // pages and logo drawn onto its PdfDocument go into the saved file.
                 if (pdfRenderer == null)
                 {
-                    pdfRenderer = new PdfDocumentRenderer(unicode, embedding);
+                    pdfRenderer = new PdfDocumentRenderer();
                     pdfRenderer.Document = reportDocument;
                 }
 
@@ -1349,7 +1349,7 @@ namespace ReportGen
             //
             area.Y = area.Y - 14;
  
-            XFont headingFont = new XFont(ReportFont, AScanNameFontSize, XFontStyle.Regular);
+            XFont headingFont = new XFont(ReportFont, AScanNameFontSize, XFontStyleEx.Regular);
             gfx.DrawString(title, headingFont, XBrushes.Navy, area, XStringFormats.TopLeft);
             area.Y = area.Y + 14;
 

@@ -742,7 +742,7 @@ namespace ReportGen
             // The title is drawn 14 pt above the box and the rectangle is then moved back, so the
             // translate below still uses the box's top-left corner.
             rect.Y -= 14;
-            XFont MyFont = new XFont(ReportFont, AScanNameFontSize, XFontStyle.Regular);
+            XFont MyFont = new XFont(ReportFont, AScanNameFontSize, XFontStyleEx.Regular);
             gfx.DrawString(title, MyFont, XBrushes.Navy, rect, XStringFormats.TopLeft);
             rect.Y += 14;
 
@@ -824,7 +824,7 @@ namespace ReportGen
                 // MigraDoc content.
                 if (pdfRenderer == null)
                 {
-                    pdfRenderer = new PdfDocumentRenderer(unicode, embedding);
+                    pdfRenderer = new PdfDocumentRenderer();
                     pdfRenderer.Document = reportDocument;
                 }
 
