@@ -220,6 +220,11 @@ namespace ReportGen
        /// </summary>
        private string[] memberTypeText = { "Horizontal", "Vertical", "Diagonal", "H-Diagonal", "V-Diagonal" };
 
+        static SurveyReport()
+        {
+            PDFReport.UseFallbackFonts();
+        }
+
         /// <summary>
         /// Clears the shared static state left over by any earlier report.
         /// </summary>

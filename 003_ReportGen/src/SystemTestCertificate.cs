@@ -104,6 +104,7 @@ namespace ReportGen
 
         static SystemTestCertificate()
         {
+            PDFReport.UseFallbackFonts();
             // The renderer state is static, so all instances share one document and one renderer.
             iGraphSectionCreated = 0;
            // set various sizes in metric 
