@@ -200,24 +200,25 @@ namespace ReportGen
                 reportDocument.Info.Subject = "Ultrasonic Thickness Gauge Survey";
                 reportDocument.Info.Keywords = "Oblelin Instruments";
 
-                // Setup A4 Portrait sizing
-                reportDocument.DefaultPageSetup.PageHeight = (Unit)A4HeightPortrait;
-                reportDocument.DefaultPageSetup.PageWidth = (Unit)A4WidthPortrait;
-                reportDocument.DefaultPageSetup.PageFormat = PageFormat.A4;
-                reportDocument.DefaultPageSetup.Orientation = Orientation.Portrait;
-
-                // Page margins reuse graph layout values: 50 points at the top and bottom and 30
-                // at the sides.
-                reportDocument.DefaultPageSetup.TopMargin = BScanXLeft;
-                reportDocument.DefaultPageSetup.BottomMargin = BScanXLeft;
-                reportDocument.DefaultPageSetup.LeftMargin = BScanYMargin;
-                reportDocument.DefaultPageSetup.RightMargin = BScanYMargin;
-
                 // Define some styles
                 iRetVal = DefineStyles(reportDocument);
 
                 // Create title page
                 iRetVal = CreateCoverSheet(reportDocument, Title, SurveyName);
+
+                // Setup A4 Portrait sizing on the cover sheet's section; the later sections take
+                // each value that they leave unset from the section before.
+                reportDocument.LastSection.PageSetup.PageHeight = (Unit)A4HeightPortrait;
+                reportDocument.LastSection.PageSetup.PageWidth = (Unit)A4WidthPortrait;
+                reportDocument.LastSection.PageSetup.PageFormat = PageFormat.A4;
+                reportDocument.LastSection.PageSetup.Orientation = Orientation.Portrait;
+
+                // Page margins reuse graph layout values: 50 points at the top and bottom and 30
+                // at the sides.
+                reportDocument.LastSection.PageSetup.TopMargin = BScanXLeft;
+                reportDocument.LastSection.PageSetup.BottomMargin = BScanXLeft;
+                reportDocument.LastSection.PageSetup.LeftMargin = BScanYMargin;
+                reportDocument.LastSection.PageSetup.RightMargin = BScanYMargin;
 
 
             }
@@ -809,6 +810,7 @@ namespace ReportGen
                     cell = row.Cells[8];
                     cell.AddParagraph("Comments");
 
+                    section.Add(MPointTable);
                 }
 
                 // Set output color depending on Ref and min values
@@ -896,9 +898,6 @@ namespace ReportGen
                 // Next Data element
                 cell = row.Cells[8];
                 cell.AddParagraph((Comments != null) ? Comments : string.Empty);
-
-                // The same table object is added to the section again on each call.
-                section.Add(MPointTable);
             }
             catch (Exception e)
             {
@@ -1119,7 +1118,7 @@ namespace ReportGen
                 {
                     pdfRenderer = new PdfDocumentRenderer();
                     pdfRenderer.Document = reportDocument;
-
+                    pdfRenderer.RenderDocument();
                 }
 
                 // Save the document...
