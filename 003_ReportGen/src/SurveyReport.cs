@@ -1076,8 +1076,9 @@ namespace ReportGen
                 PdfDocument pdfDocument = pdfRenderer.PdfDocument;
                 {
                     PdfPage page = pdfDocument.Pages.Add();
-                    page.Orientation = PdfSharp.PageOrientation.Landscape;
+                    // PDFsharp 6 sets a page upright when its size is set, so the size comes first.
                     page.Size = PdfSharp.PageSize.A4;
+                    page.Orientation = PdfSharp.PageOrientation.Landscape;
 
                     // Stored so that overflow pages created in DrawAScan can repeat the same
                     // title.
