@@ -11,6 +11,11 @@ using Xunit;
 // Reads back a saved report: its pages through PDFsharp, its text through pdftotext.
 static class PdfFile
 {
+    /// <summary>
+    /// A 400 x 200 pixel JPEG logo.
+    /// </summary>
+    public static readonly string Logo = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "logo.jpg");
+
     public static string NewPath()
     {
         return Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");

@@ -480,6 +480,7 @@ namespace ReportGen
                 {
                     pdfRenderer = new PdfDocumentRenderer();
                     pdfRenderer.Document = reportDocument;
+                    pdfRenderer.RenderDocument();
                 }
 
                 // Footers are drawn straight onto the final PDF pages. Every page, including the
@@ -957,6 +958,8 @@ namespace ReportGen
                         cell = row.Cells[colno];
                         cell.AddParagraph(TestResultColumnLabels[colno]);
                     }
+
+                    section.Add(TestResultTable);
                 }
 
                 //
@@ -1007,13 +1010,6 @@ namespace ReportGen
 
                 cell = row.Cells[iCellno++];
                 cell.AddParagraph(SysTestDate != null ? SysTestDate : "");
-
-
-
-                //
-                // Add the test results table to the document
-                //
-                section.Add(TestResultTable);
 
             }
             catch (Exception ex)

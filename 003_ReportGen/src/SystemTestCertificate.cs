@@ -801,6 +801,7 @@ namespace ReportGen
                imageDrawHeight);
 
                 gfx.DrawImage(image, ImageRect);
+                gfx.Dispose();
                 Result = 0;
             }
             catch (Exception)
@@ -820,13 +821,13 @@ namespace ReportGen
                 bool unicode = true;
                 PdfFontEmbedding embedding = PdfFontEmbedding.Default;
 
-                // A renderer is only made here if RenderMigraDocument never ran. In that case
-                // nothing has been rendered yet, so the saved PDF gets the footers without the
-                // MigraDoc content.
+                // A renderer is only made here if RenderMigraDocument never ran; it then renders
+                // the document before the footers are drawn.
                 if (pdfRenderer == null)
                 {
                     pdfRenderer = new PdfDocumentRenderer();
                     pdfRenderer.Document = reportDocument;
+                    pdfRenderer.RenderDocument();
                 }
 
                 // Footers must be drawn before Save, and after all graph pages are added, so that
