@@ -112,6 +112,7 @@ public class PDFReportTests
         string[] pages = PdfFile.PageTexts(file);
         Assert.Contains("A-Scan Graphs for Record 'Grid 1'", pages[4]);
         Assert.Contains("A12", pages[4]);
+        Assert.Matches(@"0\s+2\s+4\s+6\s+8\s+10", pages[4]);
         Assert.DoesNotContain("A13", pages[4]);
         Assert.Contains("A13", pages[5]);
         Assert.Contains("B-Scan Graphs", pages[6]);

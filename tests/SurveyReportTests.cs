@@ -77,6 +77,8 @@ public class SurveyReportTests
         Assert.All(pdf.Pages.Cast<PdfSharp.Pdf.PdfPage>(), page => Assert.True(page.Width > page.Height));
         // The 400 x 200 logo is drawn 100 x 50 pt at the top right, inside the margins.
         Assert.Matches(@"q 100 0 0 50 713\.54\d* 502\.75\d* cm /I\d+ Do Q", PdfFile.Content(pdf.Pages[0]));
+        // The detect point is marked by a red line.
+        Assert.Contains("1 0 0 RG", PdfFile.Content(pdf.Pages[2]));
         string[] pages = PdfFile.PageTexts(file);
         Assert.Contains("A-Scans for FMD Test. Location = Leg A1, ID = P1", pages[2]);
         Assert.Contains("Scan 3", pages[2]);

@@ -36,6 +36,8 @@ public class SystemTestCertificateTests
         var pdf = PdfFile.Open(file);
         Assert.Equal(2, pdf.PageCount);
         Assert.True(pdf.Pages[1].Height > pdf.Pages[1].Width);
+        // The detect point is marked by a blue line.
+        Assert.Contains("0 0 1 RG", PdfFile.Content(pdf.Pages[1]));
         // The 400 x 200 logo is drawn 100 x 50 pt at the top right, inside the margins.
         Assert.Matches(@"q 100 0 0 50 438\.58\d* 749\.37\d* cm /I\d+ Do Q", PdfFile.Content(pdf.Pages[0]));
         string[] pages = PdfFile.PageTexts(file);
