@@ -1109,9 +1109,6 @@ namespace ReportGen
             // Format on data
             try
             {
-                // Unicode, default font embedding
-                bool unicode = true;
-                PdfFontEmbedding embedding = PdfFontEmbedding.Default;
 
                 // Create the renderer if no graph section has created it
                 if (pdfRenderer == null)

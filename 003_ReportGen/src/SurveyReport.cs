@@ -471,8 +471,6 @@ namespace ReportGen
                 //
                 // Create a renderer for the MigraDoc document.
                 //
-                bool unicode = true;
-                PdfSharp.Pdf.PdfFontEmbedding embedding = PdfSharp.Pdf.PdfFontEmbedding.Default;
 
                 // Reuses the renderer from RenderMigraDocument when there is one, so the A-Scan
                 // pages and logo drawn onto its PdfDocument go into the saved file.

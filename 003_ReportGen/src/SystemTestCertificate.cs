@@ -818,8 +818,6 @@ namespace ReportGen
             try
             {
             
-                bool unicode = true;
-                PdfFontEmbedding embedding = PdfFontEmbedding.Default;
 
                 // A renderer is only made here if RenderMigraDocument never ran; it then renders
                 // the document before the footers are drawn.
