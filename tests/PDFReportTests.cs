@@ -101,7 +101,7 @@ public class PDFReportTests
             Assert.Equal(0, report.AddAScanGraph("A" + i, 10.0, 0, ascan, new[] { 2.5, 0, 6.0 }));
         Assert.Equal(0, report.CreateNewBScanGroup("Grid 1"));
         Assert.Equal(0, report.AddBScanGraph("Many", 20.0, 1.5, 20.0, 0, Enumerable.Repeat(12.0, 2000).ToArray()));
-        Assert.Equal(0, report.AddBScanGraph("Few", 20.0, 0, 20.0, 0, Enumerable.Repeat(8.0, 50).ToArray()));
+        Assert.Equal(0, report.AddBScanGraph("Few", 20.0, 0, 20.0, 0, new[] { 4.0, 8.0, 12.0, 16.0 }));
         Assert.Equal(0, report.AddBScanGraph("Third", 20.0, 0, 20.0, 0, Enumerable.Repeat(4.0, 700).ToArray()));
         Assert.Equal(0, report.GenerateFile(file, 0));
 
@@ -119,6 +119,10 @@ public class PDFReportTests
         Assert.Contains("Many", pages[6]);
         Assert.Contains("Distance", pages[6]);
         Assert.Contains("Few", pages[6]);
+        // Each of the few samples fills the columns nearest to it, and together they fill the
+        // 732 pt plot width.
+        Assert.Matches(@"\n0 (-?[\d.]+) 92 40 re\nB\n92 \1 183 80 re\nB\n275 \1 183 120 re\nB\n458 \1 183 160 re\nB\n641 \1 91 160 re\n",
+            PdfFile.Content(pdf.Pages[6]));
         Assert.Contains("Third", pages[7]);
         Assert.Contains("Time (s)", pages[7]);
     }

@@ -1557,7 +1557,9 @@ namespace ReportGen
 
                     for (i = 0; i < BScanWidth; i++)
                     {
-                        if ((int)(dDrawXpos + 0.5) >= iDataCounter)
+                        // A sample's bar is drawn at its last column, where the next column rounds
+                        // to a later sample, or where the plot ends.
+                        if ((int)(dDrawXpos + dDataSkip + 0.5) > iDataCounter || i == BScanWidth - 1)
                         {
                             // dont go outside of array
                             iDataCounter = (iDataCounter >= NumBScanPoints) ? NumBScanPoints - 1 : iDataCounter;
@@ -1569,17 +1571,16 @@ namespace ReportGen
                             if (YPixelPos > BScanHeight)
                                 YPixelPos = BScanHeight;
 
-                            // The bar runs from the previous step to one point before the current
-                            // column. The first bar starts at column 0 and so gets width -1.
+                            // The bar runs from the sample's first column to the current one.
                             gfx.DrawRectangle(pen, 
                                 brush, 
                                 iDrawXposold, 
                                 YPixelPos, 
-                                i - iDrawXposold - 1, 
+                                i - iDrawXposold + 1, 
                                 BScanHeight - YPixelPos);
 
                            
-                            iDrawXposold = i;
+                            iDrawXposold = i + 1;
                             iDataCounter++;
                         
                         }
