@@ -66,6 +66,7 @@ public class SurveyReportTests
         Assert.Equal(-1, report.AddAScanGraph(1, "Scan 1", 130.0, 40.0, 0, AScan));
         Assert.Equal(0, report.RenderMigraDocument());
         Assert.Equal(-1, report.RenderMigraDocument());
+        Assert.Equal(-1, report.AddReportLogoJPG(PdfFile.Logo + ".missing"));
         Assert.Equal(0, report.AddReportLogoJPG(PdfFile.Logo));
         Assert.Equal(0, report.CreateNewAScanGroup("Leg A1", "P1", 1));
         for (int i = 1; i <= 4; i++)

@@ -28,6 +28,7 @@ public class SystemTestCertificateTests
         Assert.Equal(0, CreateCertificate(certificate));
         Assert.Equal(-1, certificate.CreateNewAScanGroup());
         Assert.Equal(0, certificate.RenderMigraDocument());
+        Assert.Equal(-1, certificate.AddReportLogoJPG(PdfFile.Logo + ".missing"));
         Assert.Equal(0, certificate.AddReportLogoJPG(PdfFile.Logo));
         Assert.Equal(0, certificate.CreateNewAScanGroup());
         Assert.Equal(0, certificate.AddAScanGraph("System test scan", 130.0, 40.0, 0, new int[600]));

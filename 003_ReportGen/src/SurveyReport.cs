@@ -1374,20 +1374,21 @@ namespace ReportGen
         public int AddReportLogoJPG(String imagefile)
         {
             int iReturn = 0;
+            XGraphics gfx = null;
+            XImage Image = null;
 
             try
             {
-                XGraphics gfx;
                 PdfPage page;
                 // Draws on page 0, the cover sheet, so RenderMigraDocument must have run first.
                 PdfDocument pdfDocument = pdfRenderer.PdfDocument;
                 page = pdfDocument.Pages[0];
-                gfx = XGraphics.FromPdfPage(page);
 
                 //
                 // Load the image, scale it to fit a 100x100 point square and position it on the page.
                 //
-                XImage Image = XImage.FromFile(imagefile);
+                Image = XImage.FromFile(imagefile);
+                gfx = XGraphics.FromPdfPage(page);
                 double w = Image.PixelWidth;
                 double h = Image.PixelHeight;
                 double l;
@@ -1411,6 +1412,7 @@ namespace ReportGen
 
                 gfx.DrawImage(Image, pos);
                 gfx.Dispose();
+                Image.Dispose();
 
 
                 
@@ -1419,6 +1421,11 @@ namespace ReportGen
             }
             catch (Exception ex)
             {
+                // A failed draw releases the image and leaves the page free for the footers.
+                if (gfx != null)
+                    gfx.Dispose();
+                if (Image != null)
+                    Image.Dispose();
                 iReturn = -1;
             }
 

@@ -762,18 +762,19 @@ namespace ReportGen
         public int AddReportLogoJPG(string imagefile)
         {
             int Result = 0;
+            XGraphics gfx = null;
+            XImage image = null;
 
             try
             {
                 
-                XGraphics gfx;
                 PdfPage pdfPage;
                 PdfDocument pdfDocument = pdfRenderer.PdfDocument;
                 // The logo is always placed on the first page, so the document must already be
                 // rendered. Otherwise pdfRenderer is null, and the exception makes this return -1.
                 pdfPage = pdfDocument.Pages[0];
+                image = XImage.FromFile(imagefile);
                 gfx = XGraphics.FromPdfPage(pdfPage);
-                XImage image = XImage.FromFile(imagefile);
                 double imageWidth = image.PixelWidth;
                 double imageHeight = image.PixelHeight;
                 double imageDrawWidth;
@@ -802,10 +803,16 @@ namespace ReportGen
 
                 gfx.DrawImage(image, ImageRect);
                 gfx.Dispose();
+                image.Dispose();
                 Result = 0;
             }
             catch (Exception)
             {
+                // A failed draw releases the image and leaves the page free for the footers.
+                if (gfx != null)
+                    gfx.Dispose();
+                if (image != null)
+                    image.Dispose();
                 Result = -1;
             }
             return Result;
