@@ -1324,12 +1324,13 @@ namespace ReportGen
         	int[] AScanData, 
 	        double[] EchoPoints)
         {
+            XGraphics gfx = null;
             try
             {
                 int i;
                 // Graphs always go on the last page, which is the page opened by the group call or
                 // by overflow.
-                XGraphics gfx = XGraphics.FromPdfPage(pdfDocument.Pages[pdfDocument.PageCount - 1]);
+                gfx = XGraphics.FromPdfPage(pdfDocument.Pages[pdfDocument.PageCount - 1]);
                 XFont xfont = new XFont(ReportFont, 8, XFontStyleEx.Regular);
 
                 // Once a page holds 12 graphs, the next graph starts a fresh landscape page and
@@ -1436,18 +1437,23 @@ namespace ReportGen
 
             catch (Exception e)
             {
-
+                // The page's graphics are released so that later graphs can draw on it, and the
+                // caller returns -1.
+                if (gfx != null)
+                    gfx.Dispose();
+                throw;
             }
         }
 
         void DrawBScan(PdfDocument pdfDocument, int startPage, string BScanName, double XRangeTime, double XRangeDistance, double YRange,
         int iIsImperialUnits, int NumBScanPoints, double[] BScanData)
         {
+            XGraphics gfx = null;
             try
             {
                 int i;
 
-                XGraphics gfx = XGraphics.FromPdfPage(pdfDocument.Pages[pdfDocument.PageCount - 1]);
+                gfx = XGraphics.FromPdfPage(pdfDocument.Pages[pdfDocument.PageCount - 1]);
 
                 if (iBScanGraphDrawnCount == iNumBScansPerPage)
                 {
@@ -1666,7 +1672,11 @@ namespace ReportGen
 
             catch (Exception e)
             {
-
+                // The page's graphics are released so that later graphs can draw on it, and the
+                // caller returns -1.
+                if (gfx != null)
+                    gfx.Dispose();
+                throw;
             }
 
         }

@@ -1107,8 +1107,8 @@ namespace ReportGen
 
             try
             {
-                // Always draws on the last page of the document. Any drawing error is caught
-                // inside DrawAScan, so this call still returns 0 when that happens.
+                // Always draws on the last page of the document. A drawing error in DrawAScan
+                // makes this call return -1.
                 DrawAScan(pdfRenderer.PdfDocument, 1, lTestNum, Name, XRange, XDetectPoint, iIsImperialUnits, iYValues.Length, iYValues);
             }
             catch (Exception ex)
@@ -1124,6 +1124,7 @@ namespace ReportGen
                               string MeasurementID, double XRange,
                               double XDetectPoint, int iIsImperialUnits, int NumAScanPoints, int[] AScanData)
         {
+            XGraphics gfx = null;
             try
             {
                 // The most recent page, which is either the group page or an overflow page added
@@ -1145,7 +1146,7 @@ namespace ReportGen
                 }
 
  
-                XGraphics gfx = XGraphics.FromPdfPage(page);
+                gfx = XGraphics.FromPdfPage(page);
 
                 //
                 // Draw the graph border and column labels
@@ -1255,6 +1256,11 @@ namespace ReportGen
 
             {
                 string sg = "Error" + e.Message.ToString();
+                // The page's graphics are released so that later graphs and the footers can draw
+                // on it.
+                if (gfx != null)
+                    gfx.Dispose();
+                throw;
             }
         }
 

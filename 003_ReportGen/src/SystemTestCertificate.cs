@@ -596,8 +596,8 @@ namespace ReportGen
 
             try
             {
-                // The sample count is taken from the array. An empty array makes DrawAScan fail
-                // quietly, and this method still returns 0.
+                // The sample count is taken from the array. An empty array makes DrawAScan fail,
+                // and this method returns -1.
                 DrawAScan(pdfRenderer.PdfDocument, Name, XRange, XDetectPoint, iIsImperialUnits, iYValues.Length, iYValues);
             }
             catch (Exception)
@@ -609,7 +609,7 @@ namespace ReportGen
 
         void DrawAScan(PdfDocument pdfDocument, string MeasurementID, double XRange, double XDetectPoint, int iIsImperialUnits, int NumAScanPoints,  int[] AScanData)
         {
-
+            XGraphics gfx = null;
 
             try
             {
@@ -619,7 +619,6 @@ namespace ReportGen
                 // is already on the last page.
                 page = pdfDocument.Pages[pdfDocument.PageCount - 1];
                 XFont MyNormalFont = new XFont(ReportFont, 8);
-                XGraphics gfx;
                 gfx = XGraphics.FromPdfPage(page);
                 DrawAScanChartBorder(gfx, MeasurementID);
 
@@ -688,9 +687,12 @@ namespace ReportGen
             }
             catch (Exception er)
             {
-                // Every drawing error is swallowed here, so AddAScanGraph still returns 0 when
-                // drawing fails.
+                // The page's graphics are released so that the footers can draw on it, and
+                // AddAScanGraph returns -1.
                 String strErr = "Error" + er.Message.ToString();
+                if (gfx != null)
+                    gfx.Dispose();
+                throw;
             }
         }
 
