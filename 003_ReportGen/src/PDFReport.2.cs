@@ -284,8 +284,7 @@ namespace ReportGen
                 // Add row for each data element
                 Row row = SurveyDetails.AddRow();
                 row.Cells[0].AddParagraph("Title");
-                // Null text is replaced by an empty string for each cell here; the dates are
-                // passed on without this step.
+                // Null text is replaced by an empty string for each cell here.
                 row.Cells[1].AddParagraph((Title != null) ? Title : string.Empty);
                 row = SurveyDetails.AddRow();
                 row.Cells[0].AddParagraph("Client");
@@ -304,10 +303,10 @@ namespace ReportGen
                 row.Cells[1].AddParagraph((ReportNum != null) ? ReportNum : string.Empty);
                 row = SurveyDetails.AddRow();
                 row.Cells[0].AddParagraph("Start Date");
-                row.Cells[1].AddParagraph(StartDate);
+                row.Cells[1].AddParagraph((StartDate != null) ? StartDate : string.Empty);
                 row = SurveyDetails.AddRow();
                 row.Cells[0].AddParagraph("End Date");
-                row.Cells[1].AddParagraph(EndDate);
+                row.Cells[1].AddParagraph((EndDate != null) ? EndDate : string.Empty);
                 row = SurveyDetails.AddRow();
                 row.Cells[0].AddParagraph("Number of Records in Survey");
                 row.Cells[1].AddParagraph(iNumGroups.ToString());

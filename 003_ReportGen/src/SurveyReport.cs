@@ -662,16 +662,14 @@ namespace ReportGen
                 cell = row.Cells[0];
                 cell.AddParagraph("Start Date");
                 cell = row.Cells[1];
-                // StartDate and EndDate are not null-checked like the other fields, so callers
-                // must pass strings.
-                cell.AddParagraph(StartDate);
+                cell.AddParagraph(StartDate == null ? "" : StartDate);
 
 
                 row = table.AddRow();
                 cell = row.Cells[0];
                 cell.AddParagraph("End Date");
                 cell = row.Cells[1];
-                cell.AddParagraph(EndDate);
+                cell.AddParagraph(EndDate == null ? "" : EndDate);
 
 
                 row = table.AddRow();
