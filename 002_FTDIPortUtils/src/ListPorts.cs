@@ -47,8 +47,9 @@ namespace FTDIPortUtils
             {
                 try
                 {
-                    ManagementObjectCollection collection = searcher.Get();
+                    using (ManagementObjectCollection collection = searcher.Get())
                     foreach (ManagementBaseObject obj in collection)
+                    using (obj)
                     {
                         try
                         {

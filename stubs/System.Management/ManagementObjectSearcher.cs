@@ -53,7 +53,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectCollection : IEnumerable
+    public class ManagementObjectCollection : IEnumerable, IDisposable
     {
         private readonly List<ManagementBaseObject> entities;
 
@@ -66,9 +66,13 @@ namespace System.Management
         {
             return entities.GetEnumerator();
         }
+
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementBaseObject
+    public class ManagementBaseObject : IDisposable
     {
         private readonly Dictionary<string, object> properties;
 
@@ -87,6 +91,10 @@ namespace System.Management
                 object value;
                 return properties.TryGetValue(propertyName, out value) ? value : null;
             }
+        }
+
+        public void Dispose()
+        {
         }
     }
 }
