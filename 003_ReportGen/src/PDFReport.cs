@@ -162,7 +162,6 @@ namespace ReportGen
             firstMeasurementPointInGroup = 0;
             iAScanGraphDrawnCount = 0;
             iGraphSectionCreated = 0;
-            iGraphSectionCreated = 0;
         }
 
         public String GetVersion()
@@ -187,7 +186,6 @@ namespace ReportGen
                 firstGroup = 1; // For the next function to add the first section
                 iAScanGraphDrawnCount = 0;
                 iBScanGraphDrawnCount = 0;
-                iGraphSectionCreated = 0;
                 iGraphSectionCreated = 0;
 
                 // Clears any renderer from an earlier report so GenerateFile builds a new one.

@@ -235,7 +235,6 @@ namespace ReportGen
             firstTestResultInGroup = 0;
             iAScanGraphDrawnCount = 0;
             iGraphSectionCreated = 0;
-            iGraphSectionCreated = 0;
 
         }
 
