@@ -206,8 +206,8 @@ namespace ReportGen
 
                 // Setup A4 Portrait sizing on the cover sheet's section; the later sections take
                 // each value that they leave unset from the section before.
-                reportDocument.LastSection.PageSetup.PageHeight = (Unit)A4HeightPortrait;
-                reportDocument.LastSection.PageSetup.PageWidth = (Unit)A4WidthPortrait;
+                reportDocument.LastSection.PageSetup.PageHeight = A4HeightPortrait;
+                reportDocument.LastSection.PageSetup.PageWidth = A4WidthPortrait;
                 reportDocument.LastSection.PageSetup.PageFormat = PageFormat.A4;
                 reportDocument.LastSection.PageSetup.Orientation = Orientation.Portrait;
 
@@ -267,7 +267,7 @@ namespace ReportGen
                 // Table tabulating survey data
                 Table SurveyDetails = new Table();
                 SurveyDetails.Borders.Visible = true;
-                SurveyDetails.Rows.Height = (Unit)AScanYMargin;
+                SurveyDetails.Rows.Height = AScanYMargin;
                 SurveyDetails.Rows.Alignment = RowAlignment.Left;
                 SurveyDetails.Rows.VerticalAlignment = VerticalAlignment.Center;
 
@@ -1328,7 +1328,6 @@ namespace ReportGen
                 // Graphs always go on the last page, which is the page opened by the group call or
                 // by overflow.
                 gfx = XGraphics.FromPdfPage(pdfDocument.Pages[pdfDocument.PageCount - 1]);
-                XFont xfont = new XFont(ReportFont, 8, XFontStyleEx.Regular);
 
                 // Once a page holds 12 graphs, the next graph starts a fresh landscape page and
                 // the slot count goes back to zero.
@@ -1378,7 +1377,7 @@ namespace ReportGen
 
                 gfx.DrawLines(pen, AScanPoints);
                 // draw echo markers.
-                double xscale = (double)AScanWidth/(double) XRange;
+                double xscale = AScanWidth / XRange;
                 brush = XBrushes.Black;
 
                 XPoint[] EchoMarkerPoints = new XPoint[3];
@@ -1394,7 +1393,7 @@ namespace ReportGen
                         // Each marker is a small triangle with its tip on the baseline and its
                         // base 5 points below it, 4 points wide.
                         EchoMarkerPoints[0].X = (int)(xscale * echoPoint);
-                        EchoMarkerPoints[0].Y = (int) AScanHeight;
+                        EchoMarkerPoints[0].Y = AScanHeight;
                         EchoMarkerPoints[1].X = EchoMarkerPoints[0].X - 2;
                         EchoMarkerPoints[1].Y = EchoMarkerPoints[0].Y + 5;
                         EchoMarkerPoints[2].X = EchoMarkerPoints[0].X + 2;
@@ -1472,7 +1471,7 @@ namespace ReportGen
 
                 // Points per thickness unit on the Y axis; YRange 20 gives 10 points per unit. A
                 // zero YRange gives an infinite scale, and the pixel value is then clamped.
-                double yPointScaleFactor = (double)BScanHeight / (double)YRange;
+                double yPointScaleFactor = BScanHeight / YRange;
                 double YPixelPos;
                 XSize size;
                 XPoint point;
@@ -1488,7 +1487,7 @@ namespace ReportGen
                     dDrawXPos = 0.0;
                     // Columns per sample, below one on this branch; 2000 samples over a 700 point
                     // width gives 0.35.
-                    dDataSkip = (double) BScanWidth /(double) NumBScanPoints;
+                    dDataSkip = (double)BScanWidth / NumBScanPoints;
 
                     double dMinData, dMaxData;
 
@@ -1556,7 +1555,7 @@ namespace ReportGen
 
                     // Samples per column on this branch, at most one, so each sample is stretched
                     // over one or more columns.
-                    dDataSkip = (double)NumBScanPoints/(double) BScanWidth ;
+                    dDataSkip = (double)NumBScanPoints / BScanWidth;
 
                     for (i = 0; i < BScanWidth; i++)
                     {
@@ -1599,7 +1598,7 @@ namespace ReportGen
 
                 for (i = 0; i <= BScanNumXMajorDivs; i++)
                 {
-                    string strAxisText = (XRangeTime / (double)BScanNumXMajorDivs * (double)i).ToString();
+                    string strAxisText = (XRangeTime / BScanNumXMajorDivs * i).ToString();
                     size = gfx.MeasureString(strAxisText, AxisTextfont);
                     // Integer division. A 700 point width gives 140 point steps for the six
                     // labels.
@@ -1613,7 +1612,7 @@ namespace ReportGen
                 {
                     for (i = 0; i <= BScanNumXMajorDivs; i++)
                     {
-                        string strAxisText = (XRangeDistance / (double)BScanNumXMajorDivs * (double)i).ToString();
+                        string strAxisText = (XRangeDistance / BScanNumXMajorDivs * i).ToString();
                         size = gfx.MeasureString(strAxisText, AxisTextfont);
                         point = new XPoint(BScanWidth / BScanNumXMajorDivs * i - size.Width / 2, -2);
                         gfx.DrawString(strAxisText, AxisTextfont, brush, point, XStringFormats.Default);
@@ -1625,7 +1624,7 @@ namespace ReportGen
 
                 for (i = 0; i <= BScanNumYMajorDivs; i++)
                 {
-                    string strAxisText = (YRange - YRange / (double)BScanNumYMajorDivs * (double)i).ToString();
+                    string strAxisText = (YRange - YRange / BScanNumYMajorDivs * i).ToString();
                     size = gfx.MeasureString(strAxisText, AxisTextfont);
                     // Labels are spaced 40 points apart, which is 200 / 5, and run from YRange at
                     // the top down to zero at the bottom.

@@ -520,8 +520,7 @@ namespace ReportGen
                     XRect infoRect;
                     XGraphics gfx;
 
-                    int iGobbet = pdfDocument.Pages.Count;
-                    String pages = iGobbet.ToString(); ;
+                    String pages = pdfDocument.Pages.Count.ToString();
 
                     PdfSharp.Drawing.XFont pageNumberFont = new XFont(ReportFont, 8);
                     PdfSharp.Drawing.XBrush pageNumberBrush = PdfSharp.Drawing.XBrushes.Black;
@@ -1031,9 +1030,8 @@ namespace ReportGen
 
             try
             {
-                PdfDocumentRenderer pdfRend = new PdfDocumentRenderer();
-                pdfRend.Document = reportDocument;
-                pdfRenderer = pdfRend;
+                pdfRenderer = new PdfDocumentRenderer();
+                pdfRenderer.Document = reportDocument;
                 // After this, pdfRenderer.PdfDocument holds the laid-out pages. The A-Scan methods
                 // and AddReportLogoJPG draw onto it directly.
                 pdfRenderer.RenderDocument();
@@ -1131,7 +1129,6 @@ namespace ReportGen
                 //
                 // Start a new page when the current one is full
                 //
-                PdfSharp.Drawing.XFont titleFont = new XFont(ReportFont, 8);
                 // Once three graphs fill the page, a new landscape page with the same title is
                 // started and the slot count goes back to zero.
                 if (iAScanGraphDrawnCount == iNumAScansPerPage)
@@ -1165,7 +1162,7 @@ namespace ReportGen
                 XPoint[] points = new XPoint[Convert.ToInt32(AScanWidth)];
 
                 // Drawing points per x axis point
-                double PointsPerAScanPoint = (double)NumAScanPoints / AScanWidth;
+                double PointsPerAScanPoint = NumAScanPoints / AScanWidth;
 
                 double AScanArrayPos = 0;
                 // Samples are assumed to run from 0 to 255. 255 maps to the top of the box (y = 0)
@@ -1252,7 +1249,6 @@ namespace ReportGen
             catch (Exception e)
 
             {
-                string sg = "Error" + e.Message.ToString();
                 // The page's graphics are released so that later graphs and the footers can draw
                 // on it.
                 if (gfx != null)

@@ -115,10 +115,8 @@ namespace ReportGen
             A4HeightLandscapecm = A4WidthPortraitcm;
 
             // Work out the height in points for portrait orientation
-            var A4WidthPortraitcmUnit = XUnit.FromCentimeter(A4WidthPortraitcm);
-            A4WidthPortrait = A4WidthPortraitcmUnit.Point;
-            var A4HeightPortraitcmUnit = XUnit.FromCentimeter(A4HeightPortraitcm);
-            A4HeightPortrait = A4HeightPortraitcmUnit.Point;
+            A4WidthPortrait = XUnit.FromCentimeter(A4WidthPortraitcm).Point;
+            A4HeightPortrait = XUnit.FromCentimeter(A4HeightPortraitcm).Point;
             A4WidthLandscape = A4HeightPortrait;
             A4HeightLandscape = A4WidthPortrait;
 
@@ -128,12 +126,9 @@ namespace ReportGen
             MyBottomtMargincm = 1.5;
 
             // set various sizes in points 
-            var MyLeftMargincmUnit = XUnit.FromCentimeter(MyLeftMargincm);
-            MyLeftMargin = MyLeftMargincmUnit.Point;
-            var MyRightMargincmUnit = XUnit.FromCentimeter(MyRightMargincm);
-            MyRightMargin = MyRightMargincmUnit.Point;
-            var MyTopMargincmUnit = XUnit.FromCentimeter(MyTopMargincm);
-            MyTopMargin = MyTopMargincmUnit.Point;
+            MyLeftMargin = XUnit.FromCentimeter(MyLeftMargincm).Point;
+            MyRightMargin = XUnit.FromCentimeter(MyRightMargincm).Point;
+            MyTopMargin = XUnit.FromCentimeter(MyTopMargincm).Point;
             MyBottomtMargin = XUnit.FromCentimeter(MyBottomtMargincm).Point;
         }
       
@@ -215,14 +210,14 @@ namespace ReportGen
                 style.Font.Name = ReportFont;
 
                 style = doc.Styles[StyleNames.Header];
-                style.ParagraphFormat.AddTabStop((Unit)"16cm", TabAlignment.Right);
+                style.ParagraphFormat.AddTabStop("16cm", TabAlignment.Right);
 
                 style = doc.Styles[StyleNames.Footer];
-                style.ParagraphFormat.AddTabStop((Unit)"8cm", TabAlignment.Center);
+                style.ParagraphFormat.AddTabStop("8cm", TabAlignment.Center);
 
                 // Create a new style called TOC based on style Normal
                 style = doc.Styles.AddStyle("TOC", "Normal");
-                style.ParagraphFormat.AddTabStop((Unit)"16cm", TabAlignment.Right, TabLeader.Dots);
+                style.ParagraphFormat.AddTabStop("16cm", TabAlignment.Right, TabLeader.Dots);
                 style.ParagraphFormat.Font.Color = Colors.Blue;
                 style.ParagraphFormat.Font.Name = ReportFont;
 
@@ -298,16 +293,15 @@ namespace ReportGen
                 table1.Format.Font.Bold = true;
                 table1.Format.Font.Color = Colors.Blue;
 
-                XUnit form1Width = XUnit.FromCentimeter(A4WidthPortraitcm);
-                TotalWidthPoints = form1Width.Point;
-                TotalWidthPoints -= 1 * XUnit.FromCentimeter(MyLeftMargincm).Point;
-                TotalWidthPoints -= 1 * XUnit.FromCentimeter(MyRightMargincm).Point;
+                TotalWidthPoints = XUnit.FromCentimeter(A4WidthPortraitcm).Point;
+                TotalWidthPoints -= XUnit.FromCentimeter(MyLeftMargincm).Point;
+                TotalWidthPoints -= XUnit.FromCentimeter(MyRightMargincm).Point;
 
                 // This one-column table is half the text width, which is 8.5 cm for 17 cm of text,
                 // so the big title sits in the left half.
                 col2_Width = TotalWidthPoints / 2;
 
-                table1.AddColumn((Unit)col2_Width);
+                table1.AddColumn(col2_Width);
 
                 Row row;
                 Cell cell;
@@ -349,8 +343,7 @@ namespace ReportGen
                 table.Format.Font.Name = ReportFont;
                 table.Format.Font.Size = GroupInfoFontSize;
 
-                XUnit formWidth = XUnit.FromCentimeter(A4WidthPortraitcm);
-                TotalWidthPoints = formWidth.Point;
+                TotalWidthPoints = XUnit.FromCentimeter(A4WidthPortraitcm).Point;
                 TotalWidthPoints -= XUnit.FromCentimeter(MyLeftMargincm).Point;
                 TotalWidthPoints -= XUnit.FromCentimeter(MyRightMargincm).Point;
 
@@ -360,8 +353,8 @@ namespace ReportGen
                 // the table fills the 17 cm text width.
                 variablewidth = TotalWidthPoints - fixedwidth;
 
-                table.AddColumn((Unit)fixedwidth);
-                table.AddColumn((Unit)variablewidth);
+                table.AddColumn(fixedwidth);
+                table.AddColumn(variablewidth);
   
                 row = table.AddRow();
                 cell = row.Cells[0];
@@ -534,18 +527,17 @@ namespace ReportGen
                 table.Format.Font.Size = GroupInfoFontSize;
                 table.Format.Font.Bold = true;
 
-                formWidth = XUnit.FromCentimeter(A4WidthPortraitcm);
-                TotalWidthPoints = formWidth.Point;
-                TotalWidthPoints -= (double)XUnit.FromCentimeter(MyLeftMargincm).Point;
-                TotalWidthPoints -= (double)XUnit.FromCentimeter(MyRightMargincm).Point;
+                TotalWidthPoints = XUnit.FromCentimeter(A4WidthPortraitcm).Point;
+                TotalWidthPoints -= XUnit.FromCentimeter(MyLeftMargincm).Point;
+                TotalWidthPoints -= XUnit.FromCentimeter(MyRightMargincm).Point;
 
                 // work out the width of the colums
 
                 col1_Width = TotalWidthPoints / 2;
                 col1_Width2 = TotalWidthPoints / 2;
 
-                table.AddColumn((Unit)col1_Width);
-                table.AddColumn((Unit)col1_Width2);
+                table.AddColumn(col1_Width);
+                table.AddColumn(col1_Width2);
 
   
                 row = table.AddRow();
@@ -618,7 +610,6 @@ namespace ReportGen
                 // first to give each graph a fresh page; otherwise the new trace overlays whatever
                 // is already on the last page.
                 page = pdfDocument.Pages[pdfDocument.PageCount - 1];
-                XFont MyNormalFont = new XFont(ReportFont, 8);
                 gfx = XGraphics.FromPdfPage(page);
                 DrawAScanChartBorder(gfx, MeasurementID);
 
@@ -634,11 +625,11 @@ namespace ReportGen
                 // Samples per plotted point. For example, 1000 samples over 482 pt gives a step of
                 // about 2.07, so some samples are skipped; with fewer samples than points, samples
                 // are repeated.
-                double XMove = NumAScanPoints / (double)DrawWidth;
+                double XMove = NumAScanPoints / DrawWidth;
                 double XMovep = 0;
                 // Sample values are taken as 0 to 255, and 255 maps to the top of the plot. Larger
                 // values go above the box and negative values go below it.
-                double YMove = (double)(AScanHeight / 255.0);
+                double YMove = AScanHeight / 255.0;
                 int index = 0;
                 for (int i = 0; i < iDrawWidth; i++)
                 {
@@ -648,7 +639,7 @@ namespace ReportGen
                     if (index >= NumAScanPoints) { index = NumAScanPoints - 1; }
                     // Y is measured down from the translated origin at the box top, so a sample of
                     // 0 sits on the bottom edge at AScanHeight.
-                    p[i] = new XPoint(i, (double)AScanHeight - YMove * AScanData[index]);
+                    p[i] = new XPoint(i, AScanHeight - YMove * AScanData[index]);
                     XMovep = XMovep + XMove;
                 }
                 gfx.DrawLines(MyPen1, p);
@@ -660,7 +651,7 @@ namespace ReportGen
                 // repeated labels.
                 for (int i = 0; i <= AScanNumXMajorDivs; i++)
                 {
-                    double dXVal = ((double)XRange / (double)AScanNumXMajorDivs) * i;
+                    double dXVal = (XRange / AScanNumXMajorDivs) * i;
                     String XValstr = Convert.ToInt32(dXVal).ToString();
                     XSize XStringSize = gfx.MeasureString(XValstr, MyCalibriFont);
                     // The hard-coded 13 must match AScanNumXMajorDivs, or the labels drift away
@@ -689,7 +680,6 @@ namespace ReportGen
             {
                 // The page's graphics are released so that the footers can draw on it, and
                 // AddAScanGraph returns -1.
-                String strErr = "Error" + er.Message.ToString();
                 if (gfx != null)
                     gfx.Dispose();
                 throw;
@@ -718,7 +708,7 @@ namespace ReportGen
             // The Inflate call shrinks the rectangle by the margins on each side. Because the
             // rectangle was first built with twice the margins added, what is left is exactly
             // DrawWidth by AScanHeight.
-            rect.Inflate(-1 * AScanXMargin, -1 * AScanYMargin);
+            rect.Inflate(-AScanXMargin, -AScanYMargin);
             XPen RectPen = new XPen(XColors.Black, 1);
             gfx.DrawRectangle(RectPen, new XSolidBrush(XColors.White), rect);
 
@@ -859,8 +849,7 @@ namespace ReportGen
             try
             {
                 PdfDocument document = pdfRenderer.PdfDocument;
-                int pages = document.Pages.Count;
-                string iStr = pages.ToString();
+                string pages = document.Pages.Count.ToString();
                 // Iterate pages
                 XFont MyNormalFont = new XFont(ReportFont, 8);
                 XBrush MyBlackBrush = XBrushes.Black;
@@ -877,7 +866,7 @@ namespace ReportGen
                     // Get an XGraphics object for drawing
                     using (XGraphics gfx = XGraphics.FromPdfPage(Cpage))
                     {
-                        gfx.DrawString("Page " + (idx + 1).ToString() + " of " + iStr, MyNormalFont, MyBlackBrush, MyRect, XStringFormats.TopLeft);
+                        gfx.DrawString("Page " + (idx + 1).ToString() + " of " + pages, MyNormalFont, MyBlackBrush, MyRect, XStringFormats.TopLeft);
                     }
 
                     MyRect = new XRect(MyLeftMargin, (Cpage.Height - MyNormalFont.Height - 10), ((double)Cpage.Width / 2) - MyLeftMargin, MyNormalFont.Height);
@@ -914,12 +903,11 @@ namespace ReportGen
 
             try
             {
-                PdfDocumentRenderer PDFrenderer = new PdfDocumentRenderer();
+                pdfRenderer = new PdfDocumentRenderer();
 
                 // Set the MigraDoc document
-                PDFrenderer.Document = reportDocument;
+                pdfRenderer.Document = reportDocument;
 
-                pdfRenderer = PDFrenderer;
                 // Create the PDF
                 pdfRenderer.RenderDocument();
                 // The flag is set only after rendering succeeds. The graph and page methods check
