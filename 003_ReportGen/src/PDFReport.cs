@@ -272,7 +272,7 @@ namespace ReportGen
                 SurveyDetails.Rows.VerticalAlignment = VerticalAlignment.Center;
 
                 SurveyDetails.Format.Font.Name = ReportFont;
-                SurveyDetails.Format.Font.Size = 10;
+                SurveyDetails.Format.Font.Size = GroupInfoFontSize;
 
                 SurveyDetails.AddColumn(Unit.FromCentimeter(6));
                 SurveyDetails.AddColumn(Unit.FromCentimeter(13));
@@ -415,7 +415,7 @@ namespace ReportGen
                 Measurement_Item_Table.AddColumn(Unit.FromCentimeter(6));
                 Measurement_Item_Table.AddColumn(Unit.FromCentimeter(13));
 
-                Measurement_Item_Table.Format.Font.Size = 10;
+                Measurement_Item_Table.Format.Font.Size = GroupInfoFontSize;
                 Measurement_Item_Table.Format.Font.Name = ReportFont;
 
                 Measurement_Item_Table.Rows.Height = 14;
@@ -581,7 +581,7 @@ namespace ReportGen
                 Column columnlast = table.AddColumn(Unit.FromCentimeter(iColumn2Size));
                 columnlast.Format.Alignment = ParagraphAlignment.Left;
 
-                table.Format.Font.Size = 10;
+                table.Format.Font.Size = UserFieldListFontSize;
 
                 // Add fixed set of rows
                 table.Rows.Height = Heading2FontSize;
@@ -927,7 +927,7 @@ namespace ReportGen
                 XGraphics gfx = PdfSharp.Drawing.XGraphics.FromPdfPage(newpage);
 
                 // Add a header
-                XFont xfont = new XFont(ReportFont, 16, XFontStyleEx.Regular);
+                XFont xfont = new XFont(ReportFont, Heading1FontSize, XFontStyleEx.Regular);
                 gfx.DrawString("A-Scan Graphs for Record '" + Name + "'", xfont, XBrushes.Blue,
                     new XRect(20, 30, newpage.Width - 200, 0), XStringFormats.Default);
 
@@ -966,7 +966,7 @@ namespace ReportGen
                 XGraphics gfx = PdfSharp.Drawing.XGraphics.FromPdfPage(newpage);
 
                 // Add a header
-                XFont xfont = new XFont(ReportFont, 16, XFontStyleEx.Regular);
+                XFont xfont = new XFont(ReportFont, Heading1FontSize, XFontStyleEx.Regular);
                 gfx.DrawString("B-Scan Graphs", xfont, XBrushes.Blue,
                     new XRect(20, 30, newpage.Width - 200, 0), XStringFormats.Default);
 
@@ -1358,7 +1358,7 @@ namespace ReportGen
                 double dSamplePos = 0.0;
                 // Maps a sample value of 0..255 onto the 110 point graph height, so 255 draws at
                 // the top edge and 0 on the baseline.
-                double yPointScaleFactor = 0.43137254901960786; // 110/255
+                double yPointScaleFactor = AScanHeight / 255.0;
 
                 int ipointINdex = 0;
 
@@ -1395,9 +1395,9 @@ namespace ReportGen
                         EchoMarkerPoints[0].X = (int)(xscale * echoPoint);
                         EchoMarkerPoints[0].Y = AScanHeight;
                         EchoMarkerPoints[1].X = EchoMarkerPoints[0].X - 2;
-                        EchoMarkerPoints[1].Y = EchoMarkerPoints[0].Y + 5;
+                        EchoMarkerPoints[1].Y = EchoMarkerPoints[0].Y + AScanEchoMarkerHeight;
                         EchoMarkerPoints[2].X = EchoMarkerPoints[0].X + 2;
-                        EchoMarkerPoints[2].Y = EchoMarkerPoints[0].Y + 5;
+                        EchoMarkerPoints[2].Y = EchoMarkerPoints[0].Y + AScanEchoMarkerHeight;
 
 
                         gfx.DrawPolygon(brush, EchoMarkerPoints, XFillMode.Alternate );
@@ -1406,17 +1406,17 @@ namespace ReportGen
                 }
 
                 // Draw time axis text
-                XFont AxisTextfont = new XFont(ReportFont, 6, XFontStyleEx.Regular);
+                XFont AxisTextfont = new XFont(ReportFont, AScanAxisTextSize, XFontStyleEx.Regular);
                 brush = XBrushes.Black;
 
                 // Six labels mark the five major divisions, stepping 33 points apart, which is 165
                 // / 5.
-                for (i=0; i < 6; i++)
+                for (i = 0; i <= AScanNumXMajorDivs; i++)
                 {
-                    string strAxisText = ((XRange / 5.0 * i)).ToString();
+                    string strAxisText = ((XRange / AScanNumXMajorDivs * i)).ToString();
                     XSize textSize = gfx.MeasureString(strAxisText, AxisTextfont);
                     gfx.DrawString(strAxisText, AxisTextfont, brush,
-            new XPoint(33*i - textSize.Width / 2, 115 + textSize.Height), XStringFormats.Default);
+            new XPoint(AScanWidth / AScanNumXMajorDivs * i - textSize.Width / 2, AScanHeight + AScanYGridExtendBelow + textSize.Height), XStringFormats.Default);
 
                 }
 
@@ -1593,7 +1593,7 @@ namespace ReportGen
 
                 }
 
-                XFont AxisTextfont = new XFont(ReportFont, 6, XFontStyleEx.Regular);
+                XFont AxisTextfont = new XFont(ReportFont, BScanAxisTextSize, XFontStyleEx.Regular);
                 brush = XBrushes.Black;
 
                 for (i = 0; i <= BScanNumXMajorDivs; i++)
@@ -1628,7 +1628,7 @@ namespace ReportGen
                     size = gfx.MeasureString(strAxisText, AxisTextfont);
                     // Labels are spaced 40 points apart, which is 200 / 5, and run from YRange at
                     // the top down to zero at the bottom.
-                    point = new XPoint(-25, (double)40 * (double)i + size.Height/2);
+                    point = new XPoint(-25, BScanHeight / BScanNumYMajorDivs * i + size.Height/2);
                     gfx.DrawString(strAxisText, AxisTextfont, brush, point, XStringFormats.Default);
 
                 }
@@ -1638,7 +1638,7 @@ namespace ReportGen
                 string strTextValue = "Time (s)";
                 AxisTextfont = new XFont(ReportFont, BScanAxisTextSize, XFontStyleEx.Regular);
                 size = gfx.MeasureString(strTextValue, AxisTextfont);
-                point = new XPoint(BScanWidth / 10 / 2 - size.Width / 2, BScanHeight + size.Height);
+                point = new XPoint(BScanWidth / BScanNumXMajorDivs / 2 - size.Width / 2, BScanHeight + size.Height);
                 gfx.DrawString(strTextValue, AxisTextfont, XBrushes.Navy, point, XStringFormats.TopLeft);
 
                 // Draw distance axis title
@@ -1647,7 +1647,7 @@ namespace ReportGen
                     strTextValue = "Distance";
                     AxisTextfont = new XFont(ReportFont, BScanAxisTextSize, XFontStyleEx.Regular);
                     size = gfx.MeasureString(strTextValue, AxisTextfont);
-                    point = new XPoint(BScanWidth / 10 / 2 - size.Width / 2, 0 - 2*size.Height);
+                    point = new XPoint(BScanWidth / BScanNumXMajorDivs / 2 - size.Width / 2, 0 - 2*size.Height);
                     gfx.DrawString(strTextValue, AxisTextfont, XBrushes.Navy, point, XStringFormats.TopLeft);
 
                 }
@@ -1714,20 +1714,20 @@ namespace ReportGen
             for (i = 1; i < AScanNumYMajorDivs; i++)
                 gfx.DrawLine(grid_pen,
                     rct_outerBorder.X,
-                    rct_outerBorder.Y + rct_outerBorder.Height / 5.0 * i,
+                    rct_outerBorder.Y + rct_outerBorder.Height / AScanNumYMajorDivs * i,
                     rct_outerBorder.X + rct_outerBorder.Width,
-                    rct_outerBorder.Y + rct_outerBorder.Height / 5.0 * i
+                    rct_outerBorder.Y + rct_outerBorder.Height / AScanNumYMajorDivs * i
                     );
 
             for (i = 1; i < AScanNumXMajorDivs; i++)
                 gfx.DrawLine(grid_pen,
-                    rct_outerBorder.X + rct_outerBorder.Width / 5.0 * i,
+                    rct_outerBorder.X + rct_outerBorder.Width / AScanNumXMajorDivs * i,
                     rct_outerBorder.Y,
-                    rct_outerBorder.X + rct_outerBorder.Width / 5.0 * i,
+                    rct_outerBorder.X + rct_outerBorder.Width / AScanNumXMajorDivs * i,
                     rct_outerBorder.Y + rct_outerBorder.Height + AScanYGridExtendBelow
                 );
 
-            XFont xfont = new XFont(ReportFont, 12, XFontStyleEx.Regular);
+            XFont xfont = new XFont(ReportFont, AScanNameFontSize, XFontStyleEx.Regular);
             gfx.DrawString(title, xfont, XBrushes.Navy, rct_outerBorder, XStringFormats.TopLeft);
 
             // The saved state is restored by RestoreGraphics; after the translate, the origin is
@@ -1747,13 +1747,13 @@ namespace ReportGen
             Math.DivRem(number, 2, out rem);
 
             int x_offset = BScanXLeft + col*(BScanWidth + AScanYMargin);
-            int y_offset = 40 + rem * 260;
+            int y_offset = BScanYTop + rem * 260;
 
             rct_outerBorder.X = x_offset;
             rct_outerBorder.Y = y_offset;
 
 
-            rct_outerBorder.Inflate(-AScanXMargin, -30);
+            rct_outerBorder.Inflate(-AScanXMargin, -BScanYMargin);
             var pen = new XPen(XColors.Black, 0.5);
             gfx.DrawRectangle(pen, new XSolidBrush(XColors.White), rct_outerBorder);
 
@@ -1765,19 +1765,19 @@ namespace ReportGen
 
             int i;
 
-            for (i = 1; i < 5; i++)
+            for (i = 1; i < BScanNumYMajorDivs; i++)
                 gfx.DrawLine(grid_pen,
                     rct_outerBorder.X,
-                    rct_outerBorder.Y + rct_outerBorder.Height / 5.0 * i,
+                    rct_outerBorder.Y + rct_outerBorder.Height / BScanNumYMajorDivs * i,
                     rct_outerBorder.X + rct_outerBorder.Width,
-                    rct_outerBorder.Y + rct_outerBorder.Height / 5.0 * i
+                    rct_outerBorder.Y + rct_outerBorder.Height / BScanNumYMajorDivs * i
                     );
 
-            for (i = 1; i < 10; i++)
+            for (i = 1; i < BScanNumXMajorDivs; i++)
                 gfx.DrawLine(grid_pen,
-                    rct_outerBorder.X + rct_outerBorder.Width / 10.0 * i,
+                    rct_outerBorder.X + rct_outerBorder.Width / BScanNumXMajorDivs * i,
                     rct_outerBorder.Y,
-                    rct_outerBorder.X + rct_outerBorder.Width / 10.0 * i,
+                    rct_outerBorder.X + rct_outerBorder.Width / BScanNumXMajorDivs * i,
                     rct_outerBorder.Y + rct_outerBorder.Height + AScanYGridExtendBelow
                 );
 

@@ -1207,7 +1207,7 @@ namespace ReportGen
 
                     // Each label is centred on its grid line and placed below the grid lines that
                     // extend under the box.
-                    gfx.DrawString(s, f, b, new XPoint(AScanWidth / 13 * i  - sizeOfString.Width / 2, 
+                    gfx.DrawString(s, f, b, new XPoint(x_inc * i  - sizeOfString.Width / 2, 
                         AScanHeight + AScanXGridExtendBelow + sizeOfString.Height));
 
                 }

@@ -654,10 +654,9 @@ namespace ReportGen
                     double dXVal = (XRange / AScanNumXMajorDivs) * i;
                     String XValstr = Convert.ToInt32(dXVal).ToString();
                     XSize XStringSize = gfx.MeasureString(XValstr, MyCalibriFont);
-                    // The hard-coded 13 must match AScanNumXMajorDivs, or the labels drift away
-                    // from the gridlines. Each label is centred on its division and placed below
-                    // the gridline extension.
-                    gfx.DrawString(XValstr, MyCalibriFont, MyBlackBrush, new XPoint(((DrawWidth / 13) * i) - (XStringSize.Width / 2), AScanHeight + AScanXGridExtendBelow + XStringSize.Height));
+                    // Each label is centred on its division and placed below the gridline
+                    // extension.
+                    gfx.DrawString(XValstr, MyCalibriFont, MyBlackBrush, new XPoint(((DrawWidth / AScanNumXMajorDivs) * i) - (XStringSize.Width / 2), AScanHeight + AScanXGridExtendBelow + XStringSize.Height));
                 }
                 // A zero or negative detect point draws no marker. XRange must not be zero, or the
                 // marker position becomes infinite.
