@@ -1360,18 +1360,18 @@ namespace ReportGen
                 // the top edge and 0 on the baseline.
                 double yPointScaleFactor = AScanHeight / 255.0;
 
-                int ipointINdex = 0;
+                int iPointIndex = 0;
 
                 for (i = 0; i < AScanWidth; i++)
                 {
                     // Rounds the running sample position to the nearest index. With 330 samples
                     // the last column reads index 328, so the index stays inside the array
                     // whenever there are at least as many samples as columns.
-                    ipointINdex = (int)(dSamplePos + 0.5);
+                    iPointIndex = (int)(dSamplePos + 0.5);
                     // Y is measured down from the top of the plot area after the translate in
                     // DrawAScanChartBorder, so a larger value is subtracted from the height to
                     // draw higher.
-                    AScanPoints[i] = new XPoint(i, AScanHeight - yPointScaleFactor*AScanData[ipointINdex]);
+                    AScanPoints[i] = new XPoint(i, AScanHeight - yPointScaleFactor*AScanData[iPointIndex]);
                     dSamplePos = dSamplePos + xSampleSkip;
                 }
 

@@ -134,7 +134,7 @@ namespace ReportGen
         static double MyLeftMargincm = 1.0;
         static double MyRightMargincm = 1.0;
         static double MyTopMargincm = 1.5;
-        static double MyBottomtMargincm = 1.0;
+        static double MyBottomMargincm = 1.0;
 
         /// <summary>
         /// 1 cm is about 28.35 points, so 1.5 cm is about 42.5 points.
@@ -142,7 +142,7 @@ namespace ReportGen
         static double MyLeftMargin = XUnit.FromCentimeter(MyLeftMargincm).Point;
         static double MyRightMargin = XUnit.FromCentimeter(MyRightMargincm).Point;
         static double MyTopMargin = XUnit.FromCentimeter(MyTopMargincm).Point;
-        static double MyBottomtMargin = XUnit.FromCentimeter(MyBottomtMargincm).Point;
+        static double MyBottomMargin = XUnit.FromCentimeter(MyBottomMargincm).Point;
 
 
 
@@ -339,7 +339,7 @@ namespace ReportGen
                 section.PageSetup.Orientation = Orientation.Landscape;
 
                 section.PageSetup.TopMargin = MyTopMargin;
-                section.PageSetup.BottomMargin = MyBottomtMargin;
+                section.PageSetup.BottomMargin = MyBottomMargin;
                 section.PageSetup.LeftMargin = MyLeftMargin;
                 section.PageSetup.RightMargin = MyRightMargin;
                 //
@@ -579,7 +579,7 @@ namespace ReportGen
                 section.PageSetup.Orientation = Orientation.Landscape;
 
                 section.PageSetup.TopMargin = MyTopMargin;
-                section.PageSetup.BottomMargin = MyBottomtMargin;
+                section.PageSetup.BottomMargin = MyBottomMargin;
                 section.PageSetup.LeftMargin = MyLeftMargin;
                 section.PageSetup.RightMargin = MyRightMargin;
                 //
@@ -1390,24 +1390,24 @@ namespace ReportGen
                 gfx = XGraphics.FromPdfPage(page);
                 double w = Image.PixelWidth;
                 double h = Image.PixelHeight;
-                double l;
-                double r;
+                double imageDrawHeight;
+                double imageDrawWidth;
                 // Scales the longer side to 100 points and keeps the aspect ratio. For example, a
                 // 400 x 200 pixel image becomes 100 x 50 points; a square image becomes 100 x 100.
                 if (w > h)
                 {
-                    r = 100;
-                    l = h / (w / 100);
+                    imageDrawWidth = 100;
+                    imageDrawHeight = h / (w / 100);
                 }
                 else
                 {
-                    l = 100;
-                    r = w / (h / 100);
+                    imageDrawHeight = 100;
+                    imageDrawWidth = w / (h / 100);
                 }
 
                 // The right edge sits at the right margin and the top at the top margin.
-                XRect pos = new XRect(page.Width - MyRightMargin - r, 0 + MyTopMargin,
-                    r, l);
+                XRect pos = new XRect(page.Width - MyRightMargin - imageDrawWidth, 0 + MyTopMargin,
+                    imageDrawWidth, imageDrawHeight);
 
                 gfx.DrawImage(Image, pos);
                 gfx.Dispose();

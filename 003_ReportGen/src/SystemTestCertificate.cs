@@ -49,12 +49,12 @@ namespace ReportGen
         static double MyLeftMargincm;
         static double MyRightMargincm;
         static double MyTopMargincm;
-        static double MyBottomtMargincm;
+        static double MyBottomMargincm;
 
         static double MyLeftMargin;
         static double MyRightMargin;
         static double MyTopMargin;
-        static double MyBottomtMargin;
+        static double MyBottomMargin;
 
         double AScanXMargin;
         double AScanHeight = 150;
@@ -123,13 +123,13 @@ namespace ReportGen
             MyLeftMargincm = 2.0;
             MyRightMargincm = 2.0;
             MyTopMargincm = 1.5;
-            MyBottomtMargincm = 1.5;
+            MyBottomMargincm = 1.5;
 
             // set various sizes in points 
             MyLeftMargin = XUnit.FromCentimeter(MyLeftMargincm).Point;
             MyRightMargin = XUnit.FromCentimeter(MyRightMargincm).Point;
             MyTopMargin = XUnit.FromCentimeter(MyTopMargincm).Point;
-            MyBottomtMargin = XUnit.FromCentimeter(MyBottomtMargincm).Point;
+            MyBottomMargin = XUnit.FromCentimeter(MyBottomMargincm).Point;
         }
       
         /// <summary>
@@ -254,7 +254,7 @@ namespace ReportGen
                 section.PageSetup.Orientation = MigraDoc.DocumentObjectModel.Orientation.Portrait;
 
                 section.PageSetup.TopMargin = MyTopMargin;
-                section.PageSetup.BottomMargin = MyBottomtMargin;
+                section.PageSetup.BottomMargin = MyBottomMargin;
                 section.PageSetup.LeftMargin = MyLeftMargin;
                 section.PageSetup.RightMargin = MyRightMargin;
                 // With odd and even headers and footers set, the MigraDoc headers must be set for
@@ -644,7 +644,7 @@ namespace ReportGen
                 }
                 gfx.DrawLines(MyPen1, p);
                 // Draw the x axis values
-                XFont MyCalibriFont = new XFont(ReportFont, AScanAxisTextSize);
+                XFont MyAxisFont = new XFont(ReportFont, AScanAxisTextSize);
                 XBrush MyBlackBrush = XBrushes.Black;
                 // The inclusive loop gives 14 labels for 13 divisions, with both the 0 and XRange
                 // ends labelled. Each value is rounded to an integer, so a small XRange gives
@@ -653,10 +653,10 @@ namespace ReportGen
                 {
                     double dXVal = (XRange / AScanNumXMajorDivs) * i;
                     String XValstr = Convert.ToInt32(dXVal).ToString();
-                    XSize XStringSize = gfx.MeasureString(XValstr, MyCalibriFont);
+                    XSize XStringSize = gfx.MeasureString(XValstr, MyAxisFont);
                     // Each label is centred on its division and placed below the gridline
                     // extension.
-                    gfx.DrawString(XValstr, MyCalibriFont, MyBlackBrush, new XPoint(((DrawWidth / AScanNumXMajorDivs) * i) - (XStringSize.Width / 2), AScanHeight + AScanXGridExtendBelow + XStringSize.Height));
+                    gfx.DrawString(XValstr, MyAxisFont, MyBlackBrush, new XPoint(((DrawWidth / AScanNumXMajorDivs) * i) - (XStringSize.Width / 2), AScanHeight + AScanXGridExtendBelow + XStringSize.Height));
                 }
                 // A zero or negative detect point draws no marker. XRange must not be zero, or the
                 // marker position becomes infinite.
@@ -713,11 +713,11 @@ namespace ReportGen
 
 
             // Draw the horizontal gridlines
-            XPen blackPen = new XPen(XColors.Gray, 0.5);
-            blackPen.DashStyle = XDashStyle.Dash;
+            XPen HorzDivPen = new XPen(XColors.Gray, 0.5);
+            HorzDivPen.DashStyle = XDashStyle.Dash;
             for (int i = 1; i < AScanNumYMajorDivs; i++)
             { 
-                 gfx.DrawLine(blackPen, rect.X, rect.Y + ((rect.Height / AScanNumYMajorDivs) * i), rect.X + rect.Width, rect.Y + ((rect.Height / AScanNumYMajorDivs) * i));
+                 gfx.DrawLine(HorzDivPen, rect.X, rect.Y + ((rect.Height / AScanNumYMajorDivs) * i), rect.X + rect.Width, rect.Y + ((rect.Height / AScanNumYMajorDivs) * i));
             }
        
             // Draw the Vertical gridlines
