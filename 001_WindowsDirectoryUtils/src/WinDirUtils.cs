@@ -23,7 +23,7 @@ namespace WindowsDirectoryUtils
 
         public string GetMyDocumentsPath()
         {
-            return Environment.GetFolderPath(Environment.SpecialFolder.Personal).ToString();
+            return Environment.GetFolderPath(Environment.SpecialFolder.Personal);
         }
 
         public string Test(string strName, int iNumber, double dblValue)

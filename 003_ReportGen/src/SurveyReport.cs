@@ -620,9 +620,8 @@ namespace ReportGen
 
                 // The second column fills the rest of the landscape page. For example, 841.9 -
                 // (28.35 + 28.35) - 226.8 (8 cm) gives about 558.4 points.
-                double cellwidth1 = A4WidthLandscape;
                 double cellwidth2 = XUnit.FromCentimeter(SurveyDetailsCol1Widthcm).Point;
-                double cellwidth3 = (cellwidth1 - (MyLeftMargin + MyRightMargin)) - cellwidth2;
+                double cellwidth3 = (A4WidthLandscape - (MyLeftMargin + MyRightMargin)) - cellwidth2;
                 table.AddColumn(cellwidth2);
                 table.AddColumn(cellwidth3);
 
@@ -765,9 +764,8 @@ namespace ReportGen
                 //
                 // Second column fills the rest of the page width
                 //
-                double cellwidth1 = A4WidthLandscape;
                 double cellwidth2 = XUnit.FromCentimeter(TestSummaryCol1Widthcm).Point;
-                double cellwidth3 = (cellwidth1 - (MyLeftMargin + MyRightMargin)) - cellwidth2;
+                double cellwidth3 = (A4WidthLandscape - (MyLeftMargin + MyRightMargin)) - cellwidth2;
 
                 table.AddColumn(cellwidth2);
                 table.AddColumn(cellwidth3);

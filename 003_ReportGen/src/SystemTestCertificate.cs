@@ -320,7 +320,7 @@ namespace ReportGen
                 paragraph.Format.SpaceBefore = "1.2cm";
                 paragraph.Format.Alignment = ParagraphAlignment.Center;
 
-                paragraph = section.AddParagraph(string.Format("System Test Report"));
+                paragraph = section.AddParagraph("System Test Report");
                 paragraph.Format.Font.Name = ReportFont;
                 paragraph.Format.Font.Bold = false;
                 paragraph.Format.Font.Size = "20";
