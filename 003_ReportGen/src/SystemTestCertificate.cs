@@ -675,7 +675,7 @@ namespace ReportGen
                 gfx.Dispose();
 
             }
-            catch (Exception er)
+            catch (Exception)
             {
                 // The page's graphics are released so that the footers can draw on it, and
                 // AddAScanGraph returns -1.
